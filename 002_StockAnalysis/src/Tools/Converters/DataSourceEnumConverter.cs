@@ -1,0 +1,9 @@
+using StockAnalysis.Core;
+
+namespace StockAnalysis.Tools.Converters
+{
+	/// <summary>
+	/// Non-generic subclass so XAML can declare it as a resource.
+	/// </summary>
+	public class DataSourceEnumConverter : EnumDescConverter<DataSource>  {}
+}

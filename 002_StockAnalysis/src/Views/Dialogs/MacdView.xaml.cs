@@ -1,0 +1,11 @@
+namespace StockAnalysis.Views.Dialogs
+{
+    using System.Windows;
+
+    public partial class MacdView : Window
+    {
+        public MacdView()
+        {
+        }
+    }
+}
