@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using QuoteData = StockAnalysis.Core.Data;
 
 namespace StockAnalysis.Object {
 	public class Quote {
