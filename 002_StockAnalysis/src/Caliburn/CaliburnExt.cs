@@ -35,7 +35,7 @@ namespace StockAnalysis.Caliburn
         /// Same wait bracket for work without a result; T only picks the EventDesc type the waiting
         /// events carry.
         /// </summary>
-        public static async Task Async<T>(Action action, IEventAggregator events)
+        public static async Task Async<T>(this Action action, IEventAggregator events)
         {
             events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StartWait));
             await Task.Factory.StartNew(action);

@@ -50,7 +50,7 @@ namespace StockAnalysis.Core
             var adjust = adjusted == null ? !IsCloseAdjusted : (bool)adjusted;
             if (IsCloseAdjusted != adjust)
             {
-                Data.ChangeClose(adjust);
+                Core.Data.ChangeClose(Data, adjust);
                 IsCloseAdjusted = adjust;
                 // Indicators are recomputed only after the closes change, since they depend on
                 // them.
@@ -64,7 +64,7 @@ namespace StockAnalysis.Core
             var member = Expression.Property(ParamExp, value.ToString());
             var lambda = Expression.Lambda<Func<Data, double>>(member, ParamExp);
             var func = lambda.Compile();
-            Data.SetDataSource(func);
+            Core.Data.SetDataSource(Data, func);
             DataSource = value;
         }
     }

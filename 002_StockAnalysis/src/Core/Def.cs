@@ -6,7 +6,7 @@ namespace StockAnalysis.Core
     using System.Reflection;
     using Helper;
 
-    using Indicators;
+    using StockAnalysis.Indicators;
 
     public static class Def
     {

@@ -2,7 +2,7 @@ namespace StockAnalysis.Core
 {
 
     using StockAnalysis.Interfaces;
-    using StockAnalysis.Helper;
+    using StockAnalysis.Tools;
     using StockAnalysis.Plot;
 
     /// <summary>
@@ -13,6 +13,7 @@ namespace StockAnalysis.Core
         public double[] Values { get; private set; }
         public KnownColor Color { get; set; }
         public string Title { get; private set; }
+        public string Name => Title;
         public SeriesType SeriesType { get; private set; }
 
         public PointSet(string title, SeriesType seriesType, int length)

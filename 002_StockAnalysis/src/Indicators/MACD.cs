@@ -17,9 +17,9 @@ namespace StockAnalysis.Indicators
             // the data.
             PointSets = new PointSet[]
             {
-                new PointSet("MACD", SeriesType.LINE, Parent.Data.Count),
-                new PointSet("MACD - signál", SeriesType.LINE, Parent.Data.Count),
-                new PointSet("MACD - divergence", SeriesType.LINE, Parent.Data.Count)
+                new PointSet("MACD", SeriesType.Line, Parent.Data.Count),
+                new PointSet("MACD - signál", SeriesType.Line, Parent.Data.Count),
+                new PointSet("MACD - divergence", SeriesType.Line, Parent.Data.Count)
             };
 
             // Computed at construction, so a new instance is ready without further calls.

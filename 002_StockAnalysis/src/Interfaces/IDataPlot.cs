@@ -9,4 +9,11 @@ namespace StockAnalysis.Interfaces
 		/// </summary>
 		DataTick Tick { get; }
 	}
+
+	/// <summary>
+	/// A data set that is drawn as a plot.
+	/// </summary>
+	public interface IDataPlot : IDataSet, IPlot
+	{
+	}
 }

@@ -39,6 +39,6 @@ namespace StockAnalysis.Interfaces
         /// <summary>
         /// Vyčistí sadu vyplí danou hodnotou.
         /// </summary>
-        void Clear(double value);
+        void Clear(double value = double.NaN);
     }
 }

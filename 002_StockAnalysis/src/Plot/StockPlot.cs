@@ -276,10 +276,10 @@ namespace StockAnalysis.Plot
             VerticalBounds();
         }
 
-        protected override void RenderOverride(IRenderContext rc, double width, double height)
+        protected override void RenderOverride(IRenderContext rc, OxyRect rect)
         {
-            base.RenderOverride(rc, width, height);
-            rc.DrawLine(-1, mainAxis.ScreenMin.X+8, dateAxis.ScreenMax.X +1, mainAxis.ScreenMin.X+8, OxyPen.Create(PlotAreaBorderColor, 2), false);
+            base.RenderOverride(rc, rect);
+            rc.DrawLine(-1, mainAxis.ScreenMin.X+8, dateAxis.ScreenMax.X +1, mainAxis.ScreenMin.X+8, OxyPen.Create(PlotAreaBorderColor, 2), EdgeRenderingMode.Automatic);
         }
 
         /// <summary>

@@ -23,9 +23,7 @@ namespace StockAnalysis.Plot
 
 		public static void GetRandomColor(this IPlot plot)
 		{
-			// Next(Length) yields an index from 0 to Length - 1; an empty PlotColors would make
-			// this throw.
-			plot.Color = PlotColors[Def.Rnd.Next(PlotColors.Length)];
+			plot.Color = Tools.KnownColor.GetRandom();
 		}
 
 		public static DataPoint ToPoint<T>(this T data, Func<T, double> mapY) where T : IData

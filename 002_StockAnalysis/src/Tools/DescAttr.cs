@@ -8,7 +8,7 @@ namespace StockAnalysis.Tools
 {
     public static class DescAttr
     {
-        public static T FindField<T>(string description)
+        public static T FindField<T>(this string description)
         {
             FieldInfo[] fields = typeof(T).GetFields();
             DescriptionAttribute attr;
@@ -54,7 +54,7 @@ namespace StockAnalysis.Tools
             return attrDesc.Description;
         }
 
-        public static string FromFieldName<T>(T fieldName)
+        public static string FromFieldName<T>(this T fieldName)
         {
             // fieldName must be a field name of T, such as an enum value; otherwise fi is null.
             var fi = typeof(T).GetField(fieldName.ToString());

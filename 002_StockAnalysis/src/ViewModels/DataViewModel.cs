@@ -99,8 +99,8 @@ namespace StockAnalysis.ViewModels
 
         public string SelectedDataSource
         {
-            // With no data set, the combo box shows Local as a placeholder.
-            get { return DescAttr.FromFieldName(this.IsEnabled ? this.dataSet.DataSource : Core.DataSource.Local); }
+            // With no data set, the combo box shows Close as a placeholder.
+            get { return DescAttr.FromFieldName(this.IsEnabled ? this.dataSet.DataSource : Core.DataSource.Close); }
             set
             {
                 this.dataSet.SetDataSource(value.FindField<DataSource>());

@@ -14,7 +14,7 @@ namespace StockAnalysis.ViewModels
     public class IndicatorListViewModel : Screen
     {
         private readonly IEventAggregator events;
-        private Indicators indicators;
+        private Core.Indicators indicators;
         private string indicatorName;
         private bool loaded = true;
 

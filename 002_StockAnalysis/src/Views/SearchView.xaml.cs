@@ -9,6 +9,7 @@ namespace StockAnalysis.Views
     {
         public SearchView()
         {
+            InitializeComponent();
         }
     }
 }

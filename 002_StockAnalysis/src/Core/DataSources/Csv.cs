@@ -16,25 +16,20 @@ namespace StockAnalysis.Core.DataSources
 
         protected Csv()
         {
-            Config = new CsvConfiguration()
+            Config = new CsvConfiguration(CultureInfo.InvariantCulture)
             {
                 DetectColumnCountChanges = true,
-                WillThrowOnMissingField = true,
-                ThrowOnBadData = true,
                 IgnoreBlankLines = true,
-                SkipEmptyRecords = true,
-                CultureInfo = CultureInfo.InvariantCulture,
-                IgnoreHeaderWhiteSpace = false,
-                IsHeaderCaseSensitive = false,
-                TrimHeaders = true,
-                TrimFields = true
+                ShouldSkipRecord = args => Array.TrueForAll(args.Row.Parser.Record, string.IsNullOrEmpty),
+                PrepareHeaderForMatch = args => args.Header.ToLowerInvariant(),
+                TrimOptions = TrimOptions.Trim
             };
         }
 
         protected CsvConfiguration Config { get; private set; }
         protected string SourceName { get; private set; }
 
-        protected List<T> GetResults(Func<ICsvReaderRow, T> mapping, int minimum = 1)
+        protected List<T> GetResults(Func<IReaderRow, T> mapping, int minimum = 1)
         {
             var list = new List<T>();
             // No file was read, so an empty list is returned without any message.
@@ -44,6 +39,7 @@ namespace StockAnalysis.Core.DataSources
             using (TextReader sr = new StreamReader(ms, Encoding.Default, true))
             using (var csv = new CsvReader(sr, Config))
             {
+                if (csv.Read()) csv.ReadHeader();
                 while (csv.Read())
                 {
                     // A failing row is reported and skipped, so one bad record does not stop the

@@ -38,7 +38,7 @@ namespace StockAnalysis.Core.DataSources
             return tick.ToString().ToLower()[0];
         }
 
-        private static Data Mapping(CsvHelper.ICsvReaderRow row)
+        private static Data Mapping(CsvHelper.IReaderRow row)
         {
             // Columns are read by position: date first, then six numeric fields.
             return new Data(

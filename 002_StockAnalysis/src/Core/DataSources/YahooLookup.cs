@@ -35,7 +35,7 @@ namespace StockAnalysis.Core.DataSources
         private static IEnumerable<IMarket> TypeFilter(IEnumerable<YahooMarket> results)
         {
             // Other market types in the answer are dropped without a message.
-            return results.Where(r => r.Type == MarketType.Stock || r.Type == MarketType.Index || r.Type == MarketType.Etf);
+            return results.Where(r => r.Type == MarketType.Equity || r.Type == MarketType.Index || r.Type == MarketType.Etf);
         }
 
         protected class YahooMarket : IMarket
@@ -59,7 +59,7 @@ namespace StockAnalysis.Core.DataSources
             }
 
             /// <summary>
-            /// Spaces are removed and case is ignored, so a value such as "Stock" or "ETF" maps to
+            /// Spaces are removed and case is ignored, so a value such as "Equity" or "ETF" maps to
             /// the enum; an unknown value makes Enum.Parse throw.
             /// </summary>
             public override object ReadJson(JsonReader reader, System.Type objectType, object existingValue, JsonSerializer serializer)

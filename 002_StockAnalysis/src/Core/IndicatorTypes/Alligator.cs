@@ -159,7 +159,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			}
 		}
 
-		protected override Caliburn.Micro.Screen CreateDialog()
+		protected override global::Caliburn.Micro.Screen CreateDialog()
 		{
 			return new AlligatorViewModel
 			{
@@ -179,7 +179,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			};
 		}
 
-		protected override void DialogResult(Caliburn.Micro.Screen config)
+		protected override void DialogResult(global::Caliburn.Micro.Screen config)
 		{
 			var dialog = (AlligatorViewModel)config;
 			this.jaws = dialog.Jaws;

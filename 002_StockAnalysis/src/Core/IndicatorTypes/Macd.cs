@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using StockAnalysis.Caliburn;
-using StockAnalysis.Core.IndicatorTypes.SettingsDialogs;
 using StockAnalysis.Interfaces;
 using StockAnalysis.Tools;
 using StockAnalysis.ViewModels.Dialogs;

@@ -91,7 +91,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			}
 		}
 
-		protected override Caliburn.Micro.Screen CreateDialog()
+		protected override global::Caliburn.Micro.Screen CreateDialog()
 		{
 			return new MfiViewModel
 			{
@@ -103,7 +103,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			};
 		}
 
-		protected override void DialogResult(Caliburn.Micro.Screen dialog)
+		protected override void DialogResult(global::Caliburn.Micro.Screen dialog)
 		{
 			var mfiDialog = (MfiViewModel)dialog;
 			this.Values[0].Color = mfiDialog.LimitsColor;

@@ -65,7 +65,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			}
 		}
 
-		protected override Caliburn.Micro.Screen CreateDialog()
+		protected override global::Caliburn.Micro.Screen CreateDialog()
 		{
 			return new RoCViewModel
 			{
@@ -76,7 +76,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			};
 		}
 
-		protected override void DialogResult(Caliburn.Micro.Screen dialog)
+		protected override void DialogResult(global::Caliburn.Micro.Screen dialog)
 		{
 			var rocDialog = (RoCViewModel)dialog;
 			this.Values[0].Color = rocDialog.LimitsColor;

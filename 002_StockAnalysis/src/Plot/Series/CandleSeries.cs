@@ -57,7 +57,7 @@ namespace StockAnalysis.Plot.Series {
         #endregion
 
         #region Rendering
-        public override void Render(IRenderContext rc, PlotModel model) {
+        public override void Render(IRenderContext rc) {
             var n = Items.Count;
             var itms = Items;
             if (n == 0 || StrokeThickness <= 0 || LineStyle == LineStyle.None) {
@@ -65,8 +65,6 @@ namespace StockAnalysis.Plot.Series {
             }
 
             VerifyAxes();
-
-            var clippingRect = GetClippingRect();
 
             var dashArray = LineStyleHelper.GetDashArray(LineStyle);
             // Without a fixed width, a body covers 80% of the tightest gap between neighbouring
@@ -118,15 +116,13 @@ namespace StockAnalysis.Plot.Series {
                 var wickLeft = new ScreenPoint(openPoint.X, Math.Max(openPoint.Y, closePoint.Y));
                 var wickRight = new ScreenPoint(openPoint.X, Math.Min(openPoint.Y, closePoint.Y));
 
-                rc.DrawClippedLine(
-                    clippingRect,
+                rc.DrawLine(
                     new List<ScreenPoint> { topPoint, bottomPoint },
-                    0,
                     textColor,
                     StrokeThickness,
+                    EdgeRenderingMode.PreferSharpness,
                     dashArray,
-                    LineJoin,
-                    true);
+                    LineJoin);
 
                 // Too narrow for a body, so only the wick shows.
                 if (dw < MinCandleWidth) {
@@ -136,7 +132,7 @@ namespace StockAnalysis.Plot.Series {
                 // The body is centred on the bar's X.
                 var leftBottom = openPoint + new ScreenVector(-dw*0.5, 0);
                 var rect = new OxyRect(leftBottom.X, wickRight.Y, dw, wickLeft.Y - wickRight.Y);
-                rc.DrawClippedRectangle(clippingRect, rect, fillColor, textColor, StrokeThickness);
+                rc.DrawRectangle(rect, fillColor, textColor, StrokeThickness, EdgeRenderingMode.Automatic);
             }
         }
 
@@ -151,9 +147,9 @@ namespace StockAnalysis.Plot.Series {
             var w = (CandleWidth > 0 ? CandleWidth : minDx*0.8);
             var dw = XAxis.Transform(Items[0].X + w) - XAxis.Transform(Items[0].X);
 
-            rc.DrawLine(new[] {new ScreenPoint(xmid, legendBox.Top), new ScreenPoint(xmid, legendBox.Bottom)}, GetSelectableColor(ActualColor), StrokeThickness, dashArray, LineJoin.Miter, true);
-            rc.DrawRectangleAsPolygon(new OxyRect(xmid-dw*0.5, y1, dw, y0 - y1),
-                GetSelectableFillColor(IncreasingColor), GetSelectableColor(ActualColor), StrokeThickness);
+            rc.DrawLine(new[] {new ScreenPoint(xmid, legendBox.Top), new ScreenPoint(xmid, legendBox.Bottom)}, GetSelectableColor(ActualColor), StrokeThickness, EdgeRenderingMode.PreferSharpness, dashArray, LineJoin.Miter);
+            rc.DrawRectangle(new OxyRect(xmid-dw*0.5, y1, dw, y0 - y1),
+                GetSelectableFillColor(IncreasingColor), GetSelectableColor(ActualColor), StrokeThickness, EdgeRenderingMode.Automatic);
         }
 
         /// <summary>

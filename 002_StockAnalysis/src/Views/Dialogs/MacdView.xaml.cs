@@ -6,6 +6,7 @@ namespace StockAnalysis.Views.Dialogs
     {
         public MacdView()
         {
+            InitializeComponent();
         }
     }
 }
