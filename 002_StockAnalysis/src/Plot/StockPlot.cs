@@ -184,7 +184,7 @@ namespace StockAnalysis.Plot
                     main[i] = mainData[i].Clone();
                     sub[i].Reset();
                 }
-                Series keep = Series[0];
+                var keep = Series[0];
                 Series.Clear();
                 Series.Add(keep);
             }

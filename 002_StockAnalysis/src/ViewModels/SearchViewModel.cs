@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using StockAnalysis.Caliburn;
 using StockAnalysis.Core;
 using StockAnalysis.Core.DataSources;
 using StockAnalysis.Interfaces;

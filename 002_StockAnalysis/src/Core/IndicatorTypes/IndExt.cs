@@ -46,7 +46,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 			return (prevSmma * (period - 1) + value) / period;
 		}
 
-		public static double Ema(double value, int period, double prevEma)
+		public static double Ema(this double value, int period, double prevEma)
 		{
 			const int smoothing = 2;
 			// Weight is 2 / (period + 1), e.g. 2 / 13 for period 12.

@@ -46,6 +46,10 @@ namespace StockAnalysis.Plot.Series {
 
         public string DataFieldClose { get; set; }
 
+        protected ScreenPoint Transform(double x, double y) {
+            return Transform(new DataPoint(x, y));
+        }
+
         protected bool IsValidItem(DataItem item, Axis xaxis, Axis yaxis) {
             return xaxis.IsValidValue(item.X) && yaxis.IsValidValue(item.High) && yaxis.IsValidValue(item.Low);
         }
