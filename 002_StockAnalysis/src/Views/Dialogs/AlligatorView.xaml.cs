@@ -1,0 +1,12 @@
+namespace StockAnalysis.Views.Dialogs
+{
+    using System.Windows;
+
+    public partial class AlligatorView : Window
+    {
+        public AlligatorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace StockAnalysis.Views.Dialogs
+{
+    using System.Windows;
+
+    public partial class StatsView : Window
+    {
+        public StatsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
