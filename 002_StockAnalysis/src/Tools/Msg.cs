@@ -7,10 +7,10 @@ namespace StockAnalysis.Tools
     public class Msg
     {
         /// <summary>
-        /// Indexed by (int)MsgType, so the enum order must match: blue, orange, red. Built in the
-        /// static initializer, so Application.Current must exist before Msg is first used.
+        /// Indexed by (int)MsgType, so the enum order must match: blue, orange, red. Built when a
+        /// colour is read, so Application.Current must exist by then.
         /// </summary>
-        private static readonly SolidColorBrush[] MsgColors = new SolidColorBrush[]
+        private static SolidColorBrush[] MsgColors => new SolidColorBrush[]
         {
             (SolidColorBrush)Application.Current.Resources["BlueColorBrush"],
             new SolidColorBrush(Colors.Orange),
