@@ -9,21 +9,6 @@ namespace System.Windows.Interactivity
         public void Attach(DependencyObject associatedObject)
         {
             AssociatedObject = associatedObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
-        }
-
-        protected virtual void OnAttached()
-        {
-        }
-
-        protected virtual void OnDetaching()
-        {
         }
     }
 }
