@@ -4,8 +4,7 @@ using StockAnalysis.Tools;
 namespace StockAnalysis.ViewModels.Dialogs
 {
     /// <summary>
-    /// Settings dialog for neural clustering; none of the setters raise CanResultOk, so a bound OK
-    /// button is not refreshed when these values change.
+    /// Settings dialog for neural clustering.
     /// </summary>
     public sealed class ClusteringViewModel : Screen
     {
@@ -25,6 +24,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.networkSize = value;
                 this.NotifyOfPropertyChange(() => this.NetworkSize);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -35,6 +35,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.learningRate = value;
                 this.NotifyOfPropertyChange(() => this.LearningRate);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -45,6 +46,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.learningRadius = value;
                 this.NotifyOfPropertyChange(() => this.LearningRadius);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -55,6 +57,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.windowSize = value;
                 this.NotifyOfPropertyChange(() => this.WindowSize);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -65,6 +68,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.lambda = value;
                 this.NotifyOfPropertyChange(() => this.Lambda);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -75,6 +79,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.limit = value;
                 this.NotifyOfPropertyChange(() => this.Limit);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 

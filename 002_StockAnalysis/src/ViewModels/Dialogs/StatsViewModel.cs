@@ -3,8 +3,7 @@ using Caliburn.Micro;
 namespace StockAnalysis.ViewModels.Dialogs
 {
     /// <summary>
-    /// Trade statistics dialog; zero is accepted for every value, and the setters do not raise
-    /// CanResultOk.
+    /// Trade statistics dialog; zero is accepted for every value.
     /// </summary>
     public sealed class StatsViewModel : Screen
     {
@@ -19,6 +18,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.profitLimit = value;
                 this.NotifyOfPropertyChange(() => this.ProfitLimit);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -29,6 +29,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.lossLimit = value;
                 this.NotifyOfPropertyChange(() => this.LossLimit);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
@@ -39,6 +40,7 @@ namespace StockAnalysis.ViewModels.Dialogs
             {
                 this.timeFrame = value;
                 this.NotifyOfPropertyChange(() => this.TimeFrame);
+                this.NotifyOfPropertyChange(() => this.CanResultOk);
             }
         }
 
