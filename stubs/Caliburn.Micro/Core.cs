@@ -63,7 +63,6 @@ namespace Caliburn.Micro
     public class Screen : PropertyChangedBase
     {
         private string displayName;
-        private object parent;
 
         /// <summary>
         /// Set by WindowManager.ShowDialog while this screen's dialog is open: closes the dialog with
@@ -81,15 +80,7 @@ namespace Caliburn.Micro
             }
         }
 
-        public object Parent
-        {
-            get { return parent; }
-            set
-            {
-                parent = value;
-                NotifyOfPropertyChange(() => Parent);
-            }
-        }
+        public object Parent { get; set; }
 
         /// <summary>
         /// Closes the dialog that shows this screen with the result; does nothing when none is open.
@@ -126,19 +117,9 @@ namespace Caliburn.Micro
             UIThread.Run(() => base.InsertItem(index, item));
         }
 
-        protected override void SetItem(int index, T item)
-        {
-            UIThread.Run(() => base.SetItem(index, item));
-        }
-
         protected override void RemoveItem(int index)
         {
             UIThread.Run(() => base.RemoveItem(index));
-        }
-
-        protected override void MoveItem(int oldIndex, int newIndex)
-        {
-            UIThread.Run(() => base.MoveItem(oldIndex, newIndex));
         }
 
         protected override void ClearItems()

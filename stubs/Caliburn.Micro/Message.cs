@@ -2,8 +2,6 @@
 // program's calls and views (not from Caliburn's sources): "[Event E] = [Action M(args)]" in XAML
 // calls the view model's method M when the element's event E fires.
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -25,9 +23,8 @@ namespace Caliburn.Micro
     public static class Message
     {
         /// <summary>
-        /// One or more "[Event E] = [Action M(p1, p2)]" separated by ';'. A parameter is $source,
-        /// $eventArgs, $executionContext, $dataContext, ElementName.Property, or a literal (text,
-        /// a number, true, 'quoted text'); literals hold no ',' or ';'.
+        /// "[Event E] = [Action M(p1, p2)]". A parameter is $source, $executionContext or
+        /// $dataContext.
         /// </summary>
         public static readonly DependencyProperty AttachProperty = DependencyProperty.RegisterAttached(
             "Attach", typeof(string), typeof(Message), new PropertyMetadata(null, OnAttachChanged));
@@ -47,17 +44,14 @@ namespace Caliburn.Micro
 
         private static void OnAttachChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            foreach (string text in ((string)e.NewValue ?? "").Split(';').Where(t => t.Trim().Length > 0))
+            Match match = Pattern.Match((string)e.NewValue ?? "");
+            if (!match.Success)
             {
-                Match match = Pattern.Match(text);
-                if (!match.Success)
-                {
-                    throw new FormatException("Message.Attach: cannot read \"" + text.Trim() + "\".");
-                }
-
-                string[] parameters = match.Groups[3].Value.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
-                AddAction((FrameworkElement)d, match.Groups[1].Value, match.Groups[2].Value, parameters);
+                throw new FormatException("Message.Attach: cannot read \"" + e.NewValue + "\".");
             }
+
+            string[] parameters = match.Groups[3].Value.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
+            AddAction((FrameworkElement)d, match.Groups[1].Value, match.Groups[2].Value, parameters);
         }
 
         /// <summary>
@@ -104,8 +98,7 @@ namespace Caliburn.Micro
                         .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == parameters.Length);
                     if (method != null)
                     {
-                        ParameterInfo[] infos = method.GetParameters();
-                        object[] arguments = parameters.Select((p, i) => ConvertTo(Value(p, context), infos[i].ParameterType)).ToArray();
+                        object[] arguments = parameters.Select(p => Value(p, context)).ToArray();
                         UIThread.Call(method, target, arguments);
                         return;
                     }
@@ -113,38 +106,18 @@ namespace Caliburn.Micro
                 throw new InvalidOperationException("No target found for method " + methodName + ".");
             }
 
-            private object Value(string parameter, ActionExecutionContext context)
+            private static object Value(string parameter, ActionExecutionContext context)
             {
                 switch (parameter.ToLowerInvariant())
                 {
                     case "$source":
                         return context.Source;
-                    case "$eventargs":
-                        return context.EventArgs;
                     case "$executioncontext":
                         return context;
                     case "$datacontext":
                         return context.Source.DataContext;
                 }
-
-                int dot = parameter.IndexOf('.');
-                object element = dot > 0 ? source.FindName(parameter.Substring(0, dot)) : null;
-                if (element != null)
-                {
-                    return element.GetType().GetProperty(parameter.Substring(dot + 1)).GetValue(element);
-                }
-
-                bool quoted = parameter.Length > 1 && parameter.StartsWith("'") && parameter.EndsWith("'");
-                return quoted ? parameter.Substring(1, parameter.Length - 2) : parameter;
-            }
-
-            private static object ConvertTo(object value, Type type)
-            {
-                if (value == null || type.IsInstanceOfType(value))
-                    return value;
-                if (value is string text)
-                    return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
-                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+                throw new FormatException("Message.Attach: unknown parameter " + parameter + ".");
             }
 
             private static DependencyObject Parent(DependencyObject d)

@@ -18,8 +18,8 @@ namespace Caliburn.Micro
             new List<(string Source, string Target, string Suffix)>();
 
         /// <summary>
-        /// View models in the source namespace (or below it) find their views in the target
-        /// namespace: Source.FooViewModel -> Target.Foo + viewSuffix.
+        /// View models in the source namespace find their views in the target namespace:
+        /// Source.FooViewModel -> Target.Foo + viewSuffix.
         /// </summary>
         public static void AddNamespaceMapping(string nsSource, string nsTarget, string viewSuffix)
         {
@@ -42,8 +42,8 @@ namespace Caliburn.Micro
             var names = new List<string>();
             foreach (var mapping in mappings)
             {
-                if (ns == mapping.Source || ns.StartsWith(mapping.Source + "."))
-                    names.Add(mapping.Target + ns.Substring(mapping.Source.Length) + "." + baseName + mapping.Suffix);
+                if (ns == mapping.Source)
+                    names.Add(mapping.Target + "." + baseName + mapping.Suffix);
             }
             names.Add(string.Join(".", ns.Split('.').Select(part => part == "ViewModels" ? "Views" : part)) + "." + baseName + "View");
 
@@ -131,9 +131,6 @@ namespace Caliburn.Micro
                     if (items is Selector && selectedProperty != null)
                         SetBinding(element, Selector.SelectedItemProperty, selected, Mode(selectedProperty));
                     break;
-                case ButtonBase _:
-                    // A button named after a property keeps its own content.
-                    break;
                 case ContentControl content:
                     if (!BindingOperations.IsDataBound(content, ContentControl.ContentProperty))
                         SetBinding(content, ModelProperty, name, BindingMode.OneWay);
@@ -142,7 +139,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// Shows the bound view of the new model (or the model itself when it has no view).
+        /// Shows the bound view of the new model.
         /// </summary>
         private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -150,7 +147,7 @@ namespace Caliburn.Micro
             FrameworkElement view = model == null ? null : ViewLocator.LocateForModel(model);
             if (view != null)
                 Bind(model, view);
-            ((ContentControl)d).Content = view ?? model;
+            ((ContentControl)d).Content = view;
         }
 
         private static BindingMode Mode(PropertyInfo property)

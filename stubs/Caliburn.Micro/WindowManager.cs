@@ -3,7 +3,6 @@
 // as a dialog of the main window.
 using System;
 using System.Windows;
-using System.Windows.Data;
 
 namespace Caliburn.Micro
 {
@@ -47,8 +46,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// Locates and binds the model's view, which must be a Window; a window that sets no title
-        /// of its own shows the screen's DisplayName.
+        /// Locates and binds the model's view, which must be a Window.
         /// </summary>
         internal static Window CreateWindow(object model)
         {
@@ -59,10 +57,6 @@ namespace Caliburn.Micro
             }
 
             ViewModelBinder.Bind(model, window);
-            if (model is Screen && window.ReadLocalValue(Window.TitleProperty) == DependencyProperty.UnsetValue)
-            {
-                window.SetBinding(Window.TitleProperty, new Binding("DisplayName") { Mode = BindingMode.OneWay });
-            }
             return window;
         }
     }

@@ -4,11 +4,6 @@ namespace System.Windows.Interactivity
 {
     public abstract class Behavior : DependencyObject
     {
-        public DependencyObject AssociatedObject { get; private set; }
-
-        public void Attach(DependencyObject associatedObject)
-        {
-            AssociatedObject = associatedObject;
-        }
+        public DependencyObject AssociatedObject { get; }
     }
 }
