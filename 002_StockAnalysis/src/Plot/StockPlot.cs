@@ -110,13 +110,13 @@ namespace StockAnalysis.Plot
             };
 
             // NaN lets the left and bottom margins size themselves to the axis labels.
-            PlotMargins = new OxyThickness(0, 0, double.NaN, double.NaN);
+            PlotMargins = new OxyThickness(double.NaN, 0, 0, double.NaN);
             Padding = new OxyThickness(0,0,0,0);
             PlotAreaBorderColor = PlotDef.BorderColor;
             PlotAreaBackground = PlotDef.BgColor;
             Culture = CultureInfo.CurrentCulture;
             IsLegendVisible = false;
-            PlotType = PlotType.Cartesian;
+            PlotType = PlotType.XY;
             DefaultFontSize = 10;
             Axes.Add(dateAxis);
             Axes.Add(mainAxis);
@@ -279,7 +279,7 @@ namespace StockAnalysis.Plot
         protected override void RenderOverride(IRenderContext rc, OxyRect rect)
         {
             base.RenderOverride(rc, rect);
-            rc.DrawLine(-1, mainAxis.ScreenMin.X+8, dateAxis.ScreenMax.X +1, mainAxis.ScreenMin.X+8, OxyPen.Create(PlotAreaBorderColor, 2), EdgeRenderingMode.Automatic);
+            rc.DrawLine(-1, mainAxis.ScreenMax.Y+8, dateAxis.ScreenMax.X +1, mainAxis.ScreenMax.Y+8, OxyPen.Create(PlotAreaBorderColor, 2), EdgeRenderingMode.Automatic);
         }
 
         /// <summary>
