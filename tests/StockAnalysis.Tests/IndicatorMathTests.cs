@@ -30,6 +30,8 @@ namespace StockAnalysis.Tests
 			var data = new[] { Bars.Bar(1, 2), Bars.Bar(2, 4), Bars.Bar(3, 6), Bars.Bar(4, 100) };
 
 			Assert.Equal(4, data.Sma(d => d.Close, 3), P);
+			// Fewer bars than the period (a short date range) are read only as far as they go.
+			Assert.Null(Record.Exception(() => data.Sma(d => d.Close, 26)));
 		}
 
 		[Fact]
@@ -94,6 +96,18 @@ namespace StockAnalysis.Tests
 			Assert.Equal(2, groups.Length);
 			Assert.Contains(groups, g => g.SequenceEqual(new[] { inputs[0], inputs[1] }));
 			Assert.Contains(groups, g => g.SequenceEqual(new[] { inputs[2], inputs[3] }));
+		}
+
+		[Fact]
+		public void Som_ComputedAgain_TrainsTheNewNetwork()
+		{
+			var som = new Som<double[]>(x => x);
+			som.Compute(new[] { new[] { 100.0, 100 } }, 2, 1, 1e-9, 0, 1);
+
+			// One neuron, rate 1: the pass moves its weights, which start inside [0, 1), onto the
+			// input, so the pass error lies between 8 and 10.
+			som.Compute(new[] { new[] { 5.0, 5 } }, 2, 1, 1e-9, 0, 1);
+			Assert.InRange(som.Epsilon, 8, 10);
 		}
 
 		[Fact]

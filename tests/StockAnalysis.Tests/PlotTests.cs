@@ -52,6 +52,8 @@ namespace StockAnalysis.Tests
 
 			((IPlotModel)model).Update(true);
 			Assert.Null(model.GetLastPlotException());
+			// The shared X sets no candle width, so the rising bodies are still drawn.
+			Assert.Contains("fill:rgb(10,140,10)", SvgExporter.ExportToString(model, 600, 400, false));
 
 			series.Items.Add(new DataItem(1.5, 2, 1, 1, 2));
 			((IPlotModel)model).Update(true);

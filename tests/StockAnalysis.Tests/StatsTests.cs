@@ -81,6 +81,7 @@ namespace StockAnalysis.Tests
 			Assert.Equal(0, stats.WinRatio);
 			Assert.Equal(0, stats.ProfitFactor);
 			Assert.Equal(0, stats.ProfitLossRatio);
+			Assert.Equal(0, stats.ProfitabilityRule);
 			Assert.Equal(new[] { -0.2, 1 }, stats.AvgTrade.Select(v => Math.Round(v, P)));
 			Assert.Equal(new[] { 0.2, 1 }, stats.AvgLossTrade.Select(v => Math.Round(v, P)));
 			Assert.Equal(new double[2], stats.AvgProfitTrade);

@@ -20,15 +20,21 @@ namespace StockAnalysis.Caliburn
         }
 
         /// <summary>
-        /// Publishes StartWait before the work and StopWait after it on the UI thread; if the
-        /// function throws, StopWait is never published.
+        /// Publishes StartWait before the work and StopWait after it on the UI thread, also when
+        /// the function throws.
         /// </summary>
         public static async Task<T> Async<T>(Func<T> function, IEventAggregator events)
         {
             events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StartWait));
-            T result = await Task<T>.Factory.StartNew(function);
-            events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StopWait));
-            return result;
+            try
+            {
+                T result = await Task<T>.Factory.StartNew(function);
+                return result;
+            }
+            finally
+            {
+                events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StopWait));
+            }
         }
 
         /// <summary>
@@ -38,8 +44,14 @@ namespace StockAnalysis.Caliburn
         public static async Task Async<T>(this Action action, IEventAggregator events)
         {
             events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StartWait));
-            await Task.Factory.StartNew(action);
-            events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StopWait));
+            try
+            {
+                await Task.Factory.StartNew(action);
+            }
+            finally
+            {
+                events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StopWait));
+            }
         }
     }
 }

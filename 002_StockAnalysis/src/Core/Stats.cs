@@ -224,7 +224,7 @@ namespace StockAnalysis.Core
 			AvgTrade = new[] {(win ? 1 : -1) * percent/count, ((double)time)/count};
 			AvgProfitTrade = win ? new[] {percent/count, ((double) time)/count} : new double[2];
 			AvgLossTrade = win ? new double[2] : new[] {percent/count, ((double) time)/count};
-			ProfitabilityRule = ProfitFactor / (ProfitFactor + ProfitLossRatio);
+			ProfitabilityRule = win ? ProfitFactor / (ProfitFactor + ProfitLossRatio) : 0;
 		}
 
 		private void Clear()

@@ -23,8 +23,8 @@ namespace StockAnalysis.DataSources
 		protected Json(string queryAddress, string lTrim, string rTrim) : this(queryAddress)
 		{
 			// The wrapper text is escaped so it is matched literally. The lazy group captures
-			// everything between the two anchored ends.
-			_trimRegex = new Regex(string.Format(trimRegexPattern, Regex.Escape(lTrim), Regex.Escape(rTrim)));
+			// everything between the two anchored ends, across line breaks too.
+			_trimRegex = new Regex(string.Format(trimRegexPattern, Regex.Escape(lTrim), Regex.Escape(rTrim)), RegexOptions.Singleline);
 		}
 
 		protected T GetResult<T>(params object[] query)
@@ -34,7 +34,8 @@ namespace StockAnalysis.DataSources
 
 		protected T GetPathResult<T>(string path, params object[] query)
 		{
-			return Parse(j => JObject.Parse(j).SelectToken(path).ToObject<T>(), query);
+			// A path missing from the answer gives default(T).
+			return Parse(j => (JObject.Parse(j).SelectToken(path) ?? JValue.CreateNull()).ToObject<T>(), query);
 		}
 
 		private T Parse<T>(Func<string, T> parse, params object[] query)

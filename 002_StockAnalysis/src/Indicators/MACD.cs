@@ -32,12 +32,13 @@ namespace StockAnalysis.Indicators
 
             ClearPoints();
 
-            // The first point uses SMA
+            // The first point uses SMA. Data shorter than a period never reaches that average, so
+            // only the bars there are read.
             double[] prevEMA = new double[]
             {
-                this.SMA(0, _fastPeriod),
-                this.SMA(0, _slowPeriod),
-                this.SMA(0, _signalSmoothing)
+                this.SMA(0, System.Math.Min(_fastPeriod, Parent.Data.Count)),
+                this.SMA(0, System.Math.Min(_slowPeriod, Parent.Data.Count)),
+                this.SMA(0, System.Math.Min(_signalSmoothing, Parent.Data.Count))
             };
 
             // Standard EMA smoothing factors: 12 gives 2/13, about 0.154, and 26 gives 2/27, about

@@ -133,8 +133,8 @@ namespace StockAnalysis.Plot
         /// </summary>
         IEnumerable<DataPoint> CreatePoints(IValues values)
         {
-            // Throws if every value is NaN. Leading NaN bars take the first real value so they do
-            // not stretch the axis toward zero.
+            // SetValues passes only series with a real value, so First finds one. Leading NaN bars
+            // take the first real value so they do not stretch the axis toward zero.
             double first = values.First(v => !double.IsNaN(v));
 
             for (int i = 0; i < main.Length; i++)
@@ -167,8 +167,8 @@ namespace StockAnalysis.Plot
         }
 
         /// <summary>
-        /// With includeData false, keeps the price series at index 0 and restores price-only
-        /// bounds; returns early before SetData has created the arrays.
+        /// With includeData false, keeps the price series at index 0, restores price-only bounds
+        /// and drops the overlay bounds; returns early before SetData has created the arrays.
         /// </summary>
         public void Clear(bool includeData)
         {
@@ -182,6 +182,7 @@ namespace StockAnalysis.Plot
                 for (int i = 0; i < sub.Length; i++)
                 {
                     main[i] = mainData[i].Clone();
+                    mainOver[i].Reset();
                     sub[i].Reset();
                 }
                 var keep = Series[0];
@@ -261,7 +262,8 @@ namespace StockAnalysis.Plot
         public void SetValues<T>(IEnumerable<T> values) where T : IValues
         {
             Clear(false);
-            foreach (T v in values.OrderBy(v => v.Layer))
+            // A series with no value yet (data shorter than the indicator's period) is not drawn.
+            foreach (T v in values.Where(v => v.Any(d => !double.IsNaN(d))).OrderBy(v => v.Layer))
             {
                 switch (v.SeriesType)
                 {

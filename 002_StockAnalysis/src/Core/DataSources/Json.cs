@@ -23,8 +23,8 @@ namespace StockAnalysis.Core.DataSources
         protected Json(string addressPattern, string leftTrim, string rightTrim) : this(addressPattern)
         {
             // Trim strings are escaped, so characters such as parentheses match literally; the
-            // lazy group keeps only the text between them.
-            jsonTrim = new Regex(string.Format(GlobalPattern, Regex.Escape(leftTrim), Regex.Escape(rightTrim)));
+            // lazy group keeps only the text between them, across line breaks too.
+            jsonTrim = new Regex(string.Format(GlobalPattern, Regex.Escape(leftTrim), Regex.Escape(rightTrim)), RegexOptions.Singleline);
         }
 
         protected string SourceName { get; private set; }
@@ -44,8 +44,8 @@ namespace StockAnalysis.Core.DataSources
             SourceName = sourceName;
             var json = DownloadData(addressParams);
 
-            // If the path is not in the answer, SelectToken gives null and ToObject fails.
-            return !string.IsNullOrEmpty(json) ? JObject.Parse(json).SelectToken(path).ToObject<T>() : default(T);
+            // If the path is not in the answer, SelectToken gives null and the result is default(T).
+            return !string.IsNullOrEmpty(json) ? (JObject.Parse(json).SelectToken(path) ?? JValue.CreateNull()).ToObject<T>() : default(T);
         }
 
         private string DownloadData(params object[] addressParams)

@@ -64,7 +64,8 @@ namespace StockAnalysis.Core.IndicatorTypes
 		{
 			// Counter moves to 1 on oversold CCI or -1 on overbought CCI, then gains one per
 			// upward cross of lips over teeth or jaws and loses one per downward cross. A signal
-			// fires at plus or minus 3, after which it restarts at 0.
+			// fires once it reaches plus or minus 3 (two crosses on one bar can step past it),
+			// after which it restarts at 0.
 			var previousAttention = 0;
 			for (int i = 1; i < this.Data.Length; i++)
 			{
@@ -96,12 +97,12 @@ namespace StockAnalysis.Core.IndicatorTypes
 					previousAttention--;
 				}
 
-                if (previousAttention == 3) // TRIGGER SE PROBUDIL BÝČÍ SMĚREM
+                if (previousAttention >= 3) // TRIGGER SE PROBUDIL BÝČÍ SMĚREM
                 {
                     yield return new Signal(this.Data[i].Date, this.Data[i].Close, true);
                     previousAttention = 0;
                 }
-                else if (previousAttention == -3) // TRIGGER SE PROBUDIL MEDVĚDÍ SMĚREM
+                else if (previousAttention <= -3) // TRIGGER SE PROBUDIL MEDVĚDÍ SMĚREM
                 {
                     yield return new Signal(this.Data[i].Date, this.Data[i].Close, false);
                     previousAttention = 0;

@@ -123,19 +123,19 @@ namespace StockAnalysis.Core.IndicatorTypes
                 // Every window used in training belongs to some group, so First finds its winner.
                 var winner = winners.First(w => w.Item1 == current);
                 double pr = 1;
-                int c = -1;
+                int c = 0;
                 foreach (var window in winner.Item2)
                 {
-                    // The window on the last bar has no next close and is skipped.
-                    if (Data.Length != window.Time + 1)
+                    // Only windows that end before bar i count, so their next close is known at
+                    // bar i.
+                    if (window.Time < i)
                     {
                         pr *= Data[window.Time + 1].Close / Data[window.Time].Close;
                         c++;
                     }
                 }
-                // c starts at -1, so it ends one below the number of ratios multiplied. Fewer than
-                // two ratios give 0. Example: ratios 1.02 and 1.04 give c = 1 and 1.0608 - 1 =
-                // 0.0608.
+                // c is the number of ratios multiplied, and no ratio gives 0. Example: ratios 1.02
+                // and 1.04 give c = 2 and sqrt(1.0608) - 1 = 0.0300.
                 Values[0][i] = c < 1 ? 0 : Math.Pow(pr, 1D/c) - 1;
             }
         }

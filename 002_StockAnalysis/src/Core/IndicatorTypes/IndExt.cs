@@ -25,12 +25,13 @@ namespace StockAnalysis.Core.IndicatorTypes
 
 		/// <summary>
 		/// Averages only the first length items; for a series past the start, a later index is
-		/// never used.
+		/// never used. Data shorter than length is read only as far as it goes; its average is
+		/// never used, as no bar reaches the period.
 		/// </summary>
 		public static double Sma(this Data[] data, Func<Data, double> map, int length)
 		{
 			double sum = 0;
-			for (int i = 0; i < length; i++)
+			for (int i = 0; i < length && i < data.Length; i++)
 			{
 				sum += map(data[i]);
 			}

@@ -98,7 +98,7 @@ namespace StockAnalysis.Core.IndicatorTypes
                             // divergence first appear one bar later.
                             if (i == barsBack)
                             {
-                                ewmas[2] = Values[0].Sma(slow, barsBack - slow);
+                                ewmas[2] = Values[0].Sma(slow, smooth);
                             }
                             else
                             {

@@ -30,7 +30,9 @@ namespace StockAnalysis.Core.Som
                 LearningRate = learningRate
             };
             // Each pass adds up the SOMLearning errors over all inputs. Passes repeat while that
-            // sum stays below epsilon. An empty input array skips training.
+            // sum stays below epsilon. The sum starts at 0 on every call, so a new network is
+            // always trained; an empty input array skips training.
+            Epsilon = 0;
             while (Epsilon < epsilon && Inputs.Length > 0)
             {
                 Epsilon = 0;

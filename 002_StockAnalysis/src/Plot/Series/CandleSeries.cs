@@ -202,8 +202,8 @@ namespace StockAnalysis.Plot.Series {
         #endregion
 
         /// <summary>
-        /// Recomputes minDx as the smallest X step between neighbours. For X at 1, 2 and 5 that is
-        /// 1. With zero or one item it is 1.
+        /// Recomputes minDx as the smallest non-zero X step between neighbours. For X at 1, 1, 2
+        /// and 5 that is 1. With zero or one item, or one X for all, it is 1.
         /// </summary>
         protected override void UpdateData() {
             base.UpdateData();
@@ -215,13 +215,14 @@ namespace StockAnalysis.Plot.Series {
             var n = itms.Count;
             minDx = double.MaxValue;
             for(int i=1; i<n; i++) {
-                minDx = Math.Min(minDx, itms[i].X - itms[i-1].X);
-                // Equal X gives a step of 0, which is allowed. Only a step backwards throws.
+                // Equal X gives a step of 0, which is allowed but sets no width. Only a step
+                // backwards throws.
+                if (itms[i].X != itms[i-1].X) minDx = Math.Min(minDx, itms[i].X - itms[i-1].X);
                 if (minDx < 0) {
                     throw new ArgumentException("bars are out of order, must be sequential in x");
                 }
             }
-            if (n <= 1) {
+            if (minDx == double.MaxValue) {
                 minDx = 1;
             }
         }

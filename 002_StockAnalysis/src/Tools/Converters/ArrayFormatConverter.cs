@@ -16,9 +16,9 @@ namespace StockAnalysis.Tools.Converters
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			// Null or an empty string form yields DefaultValue; any other value must be
+			// Null or an empty collection yields DefaultValue; any other value must be
 			// IEnumerable or the cast throws.
-			if (value == null || value.ToString().Length == 0)
+			if (value == null || !((System.Collections.IEnumerable)value).Cast<object>().Any())
 				return DefaultValue;
 
 			return string.Format(culture, Pattern, ((System.Collections.IEnumerable)value).Cast<object>().ToArray());
