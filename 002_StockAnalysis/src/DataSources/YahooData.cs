@@ -11,10 +11,11 @@ namespace StockAnalysis.DataSources
 	{
 		private const string request = "http://ichart.finance.yahoo.com/table.csv?s={0}&g={1}&c={2}&a={3}&b={4}&f={5}&d={6}&e={7}&ignore=.csv";
 		private const string csvName = "{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.csv";
+		private const string sourceName = "[Data:{0}]";
 
 		public YahooData()
 		{
-			SourceName = "[Data:{0}]";
+			SourceName = sourceName;
 		}
 
 		public List<Data> GetResults(string symbol, DataTick tick)
@@ -26,7 +27,7 @@ namespace StockAnalysis.DataSources
 
 		public List<Data> GetResults(string symbol, DataTick tick, DateTime fromDate, DateTime toDate)
 		{
-			SourceName = string.Format(SourceName, symbol);
+			SourceName = string.Format(sourceName, symbol);
 			// The same parameters build both the request URL and the local CSV file name.
 			SetFile(Query(request, symbol, tick, fromDate, toDate), Query(csvName, symbol, tick, fromDate, toDate));
 			return GetResults();

@@ -8,6 +8,7 @@ namespace StockAnalysis.DataSources
 	{
 		private const string query = "http://autoc.finance.yahoo.com/autoc?callback=YAHOO.Finance.SymbolSuggest.ssCallback&query={0}";
 		private const string jsonPath = "ResultSet.Result";
+		private const string sourceName = "[Hledat:{0}]";
 
 		/// <summary>
 		/// These strings strip the JSONP callback wrapper so that plain JSON remains.
@@ -17,12 +18,12 @@ namespace StockAnalysis.DataSources
 
 		public YahooLookup() : base(query, trim[0], trim[1])
 		{
-			SourceName = "[Hledat:{0}]";
+			SourceName = sourceName;
 		}
 
 		public IEnumerable<YahooMarket> GetResults(string search)
 		{
-			SourceName = string.Format(SourceName, search);
+			SourceName = string.Format(sourceName, search);
 			// A null result becomes an empty sequence. The filter keeps only EQUITY, ETF and INDEX
 			// entries.
 			return (GetPathResult<IEnumerable<YahooMarket>>(jsonPath, search)

@@ -156,9 +156,11 @@ namespace StockAnalysis.Plot
         public static void ExportView(this PlotModel model, string fileName)
         {
             KnownColor highLight = KnownColor.FromResource("HighlightColor");
-            // Saved per axis by index so the screen look can be restored after export.
+            // Saved per axis by index, and per line or area series, so the screen look can be
+            // restored after export.
             var colors = new
             {
+                SeriesColor = model.Series.OfType<LineSeries>().ToDictionary(s => s, s => new[] { s.Color, (s as AreaSeries)?.Fill ?? s.Color }),
                 TextColor = model.Axes.Select(a => a.TextColor).ToArray(),
                 FontSize = model.Axes.Select(a => a.FontSize).ToArray(),
                 GridColor = model.Axes.Select(a => a.MajorGridlineColor).ToArray(),
@@ -166,8 +168,7 @@ namespace StockAnalysis.Plot
                 Border = model.PlotAreaBorderColor
             };
 
-            // Colours are dimmed for the white background; 1.15 later approximately undoes this,
-            // as 0.85 × 1.15 ≈ 0.98, so repeated exports slowly drift.
+            // Colours are dimmed for the white background and restored from the saved ones after.
             model.AdjustColors(0.85);
             model.PlotAreaBackground = OxyColors.White;
             model.PlotAreaBorderColor = highLight;
@@ -199,7 +200,11 @@ namespace StockAnalysis.Plot
             }
 
             //reset old settings
-            model.AdjustColors(1.15);
+            foreach (var series in colors.SeriesColor)
+            {
+                series.Key.Color = series.Value[0];
+                if (series.Key is AreaSeries area) area.Fill = area.Color2 = series.Value[1];
+            }
             model.PlotAreaBackground = colors.Background;
             model.PlotAreaBorderColor = colors.Border;
             for (int i = 0; i < model.Axes.Count; i++)

@@ -19,8 +19,7 @@ namespace StockAnalysis.Tools
 	public class KnownColor
 	{
 		/// <summary>
-		/// Channels are cast to byte after scaling, so brightening a channel above 204 overflows
-		/// and wraps rather than saturating.
+		/// Channels are capped at 255 after scaling, so brightening a channel above 204 saturates.
 		/// </summary>
 		private const double BrighterRatio = 1.25;
 
@@ -95,9 +94,9 @@ namespace StockAnalysis.Tools
 		{
 			return new KnownColor(
 				WinColor.FromRgb(
-					(byte)(this.Value.R * BrighterRatio),
-					(byte)(this.Value.G * BrighterRatio),
-					(byte)(this.Value.B * BrighterRatio)),
+					(byte)Math.Min(255, this.Value.R * BrighterRatio),
+					(byte)Math.Min(255, this.Value.G * BrighterRatio),
+					(byte)Math.Min(255, this.Value.B * BrighterRatio)),
 				this.Name + " Bright");
 		}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
@@ -56,8 +57,8 @@ namespace StockAnalysis.Core.DataSources
                 try
                 {
                     // A WebException is reported as a message and leaves the result empty; other
-                    // exceptions pass through.
-                    json = webClient.DownloadString(string.Format(formatedAddress, addressParams));
+                    // exceptions pass through. Each parameter is URL-encoded into the address.
+                    json = webClient.DownloadString(string.Format(formatedAddress, Array.ConvertAll(addressParams, p => (object)Uri.EscapeDataString(p.ToString()))));
                 }
                 catch (System.Net.WebException e)
                 {
