@@ -14,7 +14,7 @@ namespace StockAnalysis.Object {
 		public double Rate {
 			get {
 				if (!this.rate.HasValue && this.Data != null) {
-					var latest = this.Data.Last();
+					var latest = this.Data.LastOrDefault();
 					// Second-to-last item; with a single item the skip count is negative, so this
 					// is the latest itself, giving a rate of 0.
 					var previous = this.Data.Skip(this.Data.Count() - 2).Take(1).FirstOrDefault();
@@ -25,7 +25,7 @@ namespace StockAnalysis.Object {
 						this.rate = (latest.Close - previous.Close) / previous.Close;
 					}
 				}
-				return this.rate.Value;
+				return this.rate.GetValueOrDefault();
 			}
 		}
 
@@ -33,14 +33,14 @@ namespace StockAnalysis.Object {
 		public bool Updown {
 			get {
 				if (!this.updown.HasValue && this.Data != null) {
-					var latest = this.Data.Last();
+					var latest = this.Data.LastOrDefault();
 					var previous = this.Data.Skip(this.Data.Count() - 2).Take(1).FirstOrDefault();
 					if (latest != null && previous != null) {
 						// An unchanged close counts as up.
 						this.updown = latest.Close >= previous.Close;
 					}
 				}
-				return this.updown.Value;
+				return this.updown.GetValueOrDefault();
 			}
 		}
 
@@ -48,10 +48,10 @@ namespace StockAnalysis.Object {
 		public double Price {
 			get {
 				if (!this.price.HasValue && this.Data != null) {
-					var latest = this.Data.Last();
-					this.price = latest.Close;
+					var latest = this.Data.LastOrDefault();
+					this.price = latest?.Close;
 				}
-				return this.price.Value;
+				return this.price.GetValueOrDefault();
 			}
 		}
 	}
