@@ -38,7 +38,7 @@ namespace StockAnalysis.Core
         }
 
         /// <summary>
-        /// Always three decimals and no leading integer digit, so 0.5 becomes ".500000" and 0
+        /// Always six decimals and no leading integer digit, so 0.5 becomes ".500000" and 0
         /// becomes ".000000".
         /// </summary>
         private const string DoubleFormat = "#.000000";
@@ -83,7 +83,7 @@ namespace StockAnalysis.Core
             // Indicator values are written only when their Output includes the Export flag; the
             // headers and every data row use this same filtered array, so the columns stay
             // aligned.
-            IValues[] listedInds = ind.Values.Where(v => v.Output.HasFlag(ValuesOut.Export)).ToArray();
+            IValues[] exportedValues = ind.Values.Where(v => v.Output.HasFlag(ValuesOut.Export)).ToArray();
             // Materialised once so each row can be taken by index; it must hold at least
             // Data.Length entries or the loop below fails.
             IEnumerable<string>[] customValues = ind.CustomExportValues().ToArray();
@@ -97,7 +97,7 @@ namespace StockAnalysis.Core
 
             result.Headers = new string[] { "Datum" }
                 .Concat(DescAttr.FromFieldsNameOf<DataSource>())
-                .Concat(listedInds.Select(v => $"{v.Name} {v.Desc}"))
+                .Concat(exportedValues.Select(v => $"{v.Name} {v.Desc}"))
                 .Concat(ind.CustomExportHeaders());
 
             for (int i = 0; i < ind.Data.Length; i++)
@@ -114,7 +114,7 @@ namespace StockAnalysis.Core
                         ind.Data[index].Low.ToString(DoubleFormat),
                         ind.Data[index].Close.ToString(DoubleFormat),
                         ind.Data[index].Volume.ToString(DoubleFormat) }
-                    .Concat(listedInds.Select(v => v[index].ToString(DoubleFormat)))
+                    .Concat(exportedValues.Select(v => v[index].ToString(DoubleFormat)))
                     .Concat(customValues[index]);
             }
             return result;

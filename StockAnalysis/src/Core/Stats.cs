@@ -159,7 +159,7 @@ namespace StockAnalysis.Core
 			MinTrade = new [] {double.MaxValue, double.MaxValue};
 			double totalProfitP = 0, totalLossP = 0, totalProfitPc = 0, totalLossPc = 0;
 			int timeP = 0, timeL = 0;
-			int traceP = 0, traceL = 0;
+			int tradesP = 0, tradesL = 0;
 
 			foreach(Signal s in Signals)
 			{
@@ -172,14 +172,14 @@ namespace StockAnalysis.Core
 					totalProfitP += s.Profit;
 					totalProfitPc += s.ProfitPc;
 					timeP += s.TradeTime;
-					traceP++;
+					tradesP++;
 				}
 				else
 				{
 					totalLossP += Math.Abs(s.Profit);
 					totalLossPc += Math.Abs(s.ProfitPc);
 					timeL += s.TradeTime;
-					traceL++;
+					tradesL++;
 				}
 
 				// Index 0 holds the profit fraction and index 1 the trade time in ticks.
@@ -188,24 +188,24 @@ namespace StockAnalysis.Core
 			}
 
 			// Handled separately so that no ratio divides by a zero loss or profit count.
-			if(traceL == 0)
+			if(tradesL == 0)
 			{
-				SingleSided(true, traceP, totalProfitP, totalProfitPc, timeP);
+				SingleSided(true, tradesP, totalProfitP, totalProfitPc, timeP);
 				return;
 			}
 
-			if(traceP == 0)
+			if(tradesP == 0)
 			{
-				SingleSided(false, traceL, totalLossP, totalLossPc, timeL);
+				SingleSided(false, tradesL, totalLossP, totalLossPc, timeL);
 				return;
 			}
 
-			TradeCount = traceP + traceL;
-			WinRatio = ((double)traceP) / TradeCount;
-			ProfitLossRatio = totalProfitP / traceP / (totalLossP / traceL);
+			TradeCount = tradesP + tradesL;
+			WinRatio = ((double)tradesP) / TradeCount;
+			ProfitLossRatio = totalProfitP / tradesP / (totalLossP / tradesL);
 			ProfitFactor = totalProfitP / totalLossP;
-			AvgProfitTrade = new[] {totalProfitPc / traceP, ((double)timeP) / traceP};
-			AvgLossTrade = new[] {totalLossPc / traceL, ((double)timeL) / traceL};
+			AvgProfitTrade = new[] {totalProfitPc / tradesP, ((double)timeP) / tradesP};
+			AvgLossTrade = new[] {totalLossPc / tradesL, ((double)timeL) / tradesL};
 			AvgTrade = new[] {(totalProfitPc - totalLossPc) / TradeCount, ((double)(timeP + timeL)) / TradeCount};
 			// With profit factor 2 and profit/loss ratio 1, this gives 2/3.
 			ProfitabilityRule = ProfitFactor / (ProfitFactor + ProfitLossRatio);

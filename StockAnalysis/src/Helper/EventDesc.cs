@@ -11,13 +11,10 @@ namespace StockAnalysis.Helper
 
         public TDesc Message { get; private set; }
 
-        /// <summary>
-        /// The second argument is stored as the event type despite its name.
-        /// </summary>
-        public EventDesc(TDesc message, EventType refresh)
+        public EventDesc(TDesc message, EventType type)
         {
             Message = message;
-            Type = refresh;
+            Type = type;
         }
 
     }

@@ -7,7 +7,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Color = OxyPlot.OxyColor;
 using WpfColor = System.Windows.Media.Color;
 using WpfConverterEx = OxyPlot.Wpf.ConverterExtensions;
 
@@ -31,7 +30,7 @@ namespace StockAnalysis.Plot
 			return DateTimeAxis.CreateDataPoint(data.Date, mapY(data));
 		}
 
-		public static Color GetResourceColor(string resourceName)
+		public static OxyColor GetResourceColor(string resourceName)
 		{
 			// Value throws if the resource is missing or is not a WPF Color, so the key must name
 			// a Color resource.

@@ -2,10 +2,10 @@ namespace StockAnalysis.Tools
 {
 	public class EventDesc<T>
 	{
-		public EventDesc(T content, EventType refresh)
+		public EventDesc(T content, EventType type)
 		{
 			Content = content;
-			Type = refresh;
+			Type = type;
 		}
 
 		public T Content { get; private set; }

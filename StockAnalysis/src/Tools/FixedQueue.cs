@@ -11,21 +11,21 @@ namespace StockAnalysis.Tools
 	{
 		private readonly T[] stack;
 
-		private readonly int size;
+		private readonly int lastIndex;
 
 		private int first;
 
 		public FixedQueue(int size)
 		{
 			this.stack = new T[size];
-			this.size = size - 1;
+			this.lastIndex = size - 1;
 		}
 
 		public bool Initiated { get; set; }
 
 		public int Size
 		{
-			get { return this.size + 1; }
+			get { return this.lastIndex + 1; }
 		}
 
 		public void Push(T value)
@@ -33,7 +33,7 @@ namespace StockAnalysis.Tools
 			this.stack[this.first] = value;
 
 			// Wrapping from the last slot marks the buffer as filled at least once.
-			if (this.first == this.size)
+			if (this.first == this.lastIndex)
 			{
 				this.Initiated = true;
 				this.first = 0;

@@ -53,11 +53,11 @@ namespace StockAnalysis.ViewModels
         /// After any event type, AsyncLock runs; a StartWait event matches no case and only
         /// disables the child views.
         /// </summary>
-        public void Handle(EventDesc<DataSet> handler)
+        public void Handle(EventDesc<DataSet> message)
         {
-            DataSet model = handler.Content;
+            DataSet model = message.Content;
 
-            switch (handler.Type)
+            switch (message.Type)
             {
                 case EventType.Add:
                     ListViewModel.DataSets.Add(model);
@@ -80,14 +80,14 @@ namespace StockAnalysis.ViewModels
                     break;
             }
 
-            AsyncLock(handler.Type);
+            AsyncLock(message.Type);
         }
 
-        public void Handle(EventDesc<Indicator> handler)
+        public void Handle(EventDesc<Indicator> message)
         {
-            Indicator model = handler.Content;
+            Indicator model = message.Content;
 
-            switch (handler.Type)
+            switch (message.Type)
             {
                 case EventType.Add:
                     Stats.Add(model.Stats);
@@ -110,7 +110,7 @@ namespace StockAnalysis.ViewModels
                     break;
             }
 
-            AsyncLock(handler.Type);
+            AsyncLock(message.Type);
         }
 
         #endregion

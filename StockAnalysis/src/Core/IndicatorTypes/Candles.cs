@@ -96,10 +96,10 @@ namespace StockAnalysis.Core.IndicatorTypes
                 if (queue.Initiated)
                 {
                     // Length of the same-colour run ending at bar i, capped at period.
-                    int symmetry;
-                    for (symmetry = 0; symmetry < period; symmetry++)
+                    int runLength;
+                    for (runLength = 0; runLength < period; runLength++)
                     {
-                        if (Data[i].Hollow != Data[i - symmetry].Hollow)
+                        if (Data[i].Hollow != Data[i - runLength].Hollow)
                         {
                             break;
                         }
@@ -133,7 +133,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 
                     // Stores the complement of the Poisson chance of the current run length, so
                     // longer, rarer runs score close to 100.
-                    Values[1][i] = 100 - Propability(rate, symmetry);
+                    Values[1][i] = 100 - Propability(rate, runLength);
                     // Evaluated lazily, but each bar captures its own dictionary, so later bars do
                     // not overwrite it.
                     export[i] = Enumerable.Range(1, 10).Select(v => Propability(rate, v));

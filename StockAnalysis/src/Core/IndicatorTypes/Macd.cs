@@ -47,7 +47,7 @@ namespace StockAnalysis.Core.IndicatorTypes
         {
             for (int i = 1; i < Data.Length; i++)
             {
-                bool? ru = null;
+                bool? buy = null;
 
                 if (Values[2][i - 1].IsNaN())
                 {
@@ -56,12 +56,12 @@ namespace StockAnalysis.Core.IndicatorTypes
 
                 if (Values[2][i - 1]*Values[2][i] < 0)
                 {
-                    ru = Values[2][i] > 0;
+                    buy = Values[2][i] > 0;
                 }
 
-                if (ru != null)
+                if (buy != null)
                 {
-                    yield return new Signal(Data[i].Date, Data[i].Close, ru.Value);
+                    yield return new Signal(Data[i].Date, Data[i].Close, buy.Value);
                 }
             }
         }

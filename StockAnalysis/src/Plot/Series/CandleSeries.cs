@@ -77,11 +77,9 @@ namespace StockAnalysis.Plot.Series {
             var increasingTextColor = GetSelectableColor(IncreasingColor.ChangeIntensity(1.2));
             var decreasingTextColor = GetSelectableColor(DecreasingColor.ChangeIntensity(1.2));
 
-            // Despite the names, maxX holds the left edge of the visible range and minX the right
-            // edge.
-            var maxX = XAxis.ActualMinimum;
-            var minX = XAxis.ActualMaximum;
-            winIndex = DataItem.FindIndex(itms, maxX, winIndex);
+            var minX = XAxis.ActualMinimum;
+            var maxX = XAxis.ActualMaximum;
+            winIndex = DataItem.FindIndex(itms, minX, winIndex);
             // Each bar uses up dw pixels of the MinCandleGap budget, and a bar is drawn only once
             // the budget reaches zero. At dw 0.5 with a gap of 1.5, every third bar is drawn.
             var mDist = MinCandleGap;
@@ -94,7 +92,7 @@ namespace StockAnalysis.Plot.Series {
                 mDist = MinCandleGap;
 
                 // Items are sorted, so the first bar past the right edge ends the loop.
-                if (bar.X > minX) {
+                if (bar.X > maxX) {
                     // stop rendering, out of bounds
                     return;
                 }
@@ -111,10 +109,9 @@ namespace StockAnalysis.Plot.Series {
                 var openPoint = Transform(bar.X, bar.Open);
                 var closePoint = Transform(bar.X, bar.Close);
 
-                // Screen Y grows downward, so wickLeft is the bottom of the body and wickRight its
-                // top.
-                var wickLeft = new ScreenPoint(openPoint.X, Math.Max(openPoint.Y, closePoint.Y));
-                var wickRight = new ScreenPoint(openPoint.X, Math.Min(openPoint.Y, closePoint.Y));
+                // Screen Y grows downward, so the bottom of the body has the larger Y.
+                var bodyBottom = new ScreenPoint(openPoint.X, Math.Max(openPoint.Y, closePoint.Y));
+                var bodyTop = new ScreenPoint(openPoint.X, Math.Min(openPoint.Y, closePoint.Y));
 
                 rc.DrawLine(
                     new List<ScreenPoint> { topPoint, bottomPoint },
@@ -131,7 +128,7 @@ namespace StockAnalysis.Plot.Series {
 
                 // The body is centred on the bar's X.
                 var leftBottom = openPoint + new ScreenVector(-dw*0.5, 0);
-                var rect = new OxyRect(leftBottom.X, wickRight.Y, dw, wickLeft.Y - wickRight.Y);
+                var rect = new OxyRect(leftBottom.X, bodyTop.Y, dw, bodyBottom.Y - bodyTop.Y);
                 rc.DrawRectangle(rect, fillColor, textColor, StrokeThickness, EdgeRenderingMode.Automatic);
             }
         }
