@@ -28,8 +28,7 @@ namespace StockAnalysis.Caliburn
             events.PublishOnUIThread(new EventDesc<T>(default(T), EventType.StartWait));
             try
             {
-                T result = await Task<T>.Factory.StartNew(function);
-                return result;
+                return await Task<T>.Factory.StartNew(function);
             }
             finally
             {

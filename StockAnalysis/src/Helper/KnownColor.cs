@@ -25,7 +25,7 @@ namespace StockAnalysis.Helper
         /// </summary>
         public int GetValue()
         {
-            return (int)Color.R + (int)Color.G + (int)Color.B;
+            return Color.R + Color.G + Color.B;
         }
 
         /// <summary>

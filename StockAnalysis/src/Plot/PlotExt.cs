@@ -47,12 +47,10 @@ namespace StockAnalysis.Plot
 
         public static void AdjustColors(this PlotModel model, double factor)
         {
-            OxyPlot.Series.Series series;
             LineSeries lineSer;
             AreaSeries areaSer;
-            foreach (var ser in model.Series)
+            foreach (var series in model.Series)
             {
-                series = ser;
                 if (series is LineSeries)
                 {
                     lineSer = series as LineSeries;

@@ -42,9 +42,8 @@ namespace StockAnalysis.Tools
             var assembly = type.Assembly;
             // Only concrete classes from the assembly of T are searched; those without a
             // Description are skipped.
-            var abc = assembly.DefinedTypes.Where(t => t.IsClass && !t.IsAbstract && type.IsAssignableFrom(t))
+            return assembly.DefinedTypes.Where(t => t.IsClass && !t.IsAbstract && type.IsAssignableFrom(t))
                 .Select(t => t.GetCustomAttribute<DescriptionAttribute>()).Where(a => a != null).Select(a => a.Description);
-            return abc;
         }
 
         public static string FromType(Type type)

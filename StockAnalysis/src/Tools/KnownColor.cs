@@ -114,7 +114,7 @@ namespace StockAnalysis.Tools
 		public KnownColor TransColor()
 		{
 			return new KnownColor(
-				WinColor.FromArgb((byte)125, this.Value.R, this.Value.G, this.Value.B),
+				WinColor.FromArgb(125, this.Value.R, this.Value.G, this.Value.B),
 				this.Name + " Trans");
 		}
 
