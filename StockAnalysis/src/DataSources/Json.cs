@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using StockAnalysis.Core;
 using StockAnalysis.Helper;
 using System;
 using System.Net;
@@ -50,8 +51,7 @@ namespace StockAnalysis.DataSources
 		{
 			var jsonRes = string.Empty;
 
-			// The client is created with 8000 as its timeout argument.
-			using (var web = new WebClientEx(8000))
+			using (var web = new WebClientEx(Def.TimeOut))
 			{
 				try
 				{

@@ -86,8 +86,8 @@ namespace StockAnalysis.Plot
 			Series.Add(new LineSeries
 			{
 				Color = color = KnownColor.Get("RoyalBlue"),
-				TrackerFormatString = "[{2:dd.MM.yyyy}] {4:#0.00000}",
-				StrokeThickness = 1,
+				TrackerFormatString = PlotDef.TrackerFormat,
+				StrokeThickness = PlotDef.StrokeThickness,
 				ItemsSource = CreatePoints(stats.Signals),
 				CanTrackerInterpolatePoints = true,
 				Title = stats.SourceName

@@ -84,7 +84,7 @@ namespace StockAnalysis.Plot
                 MajorTickSize = 5,
                 MinorTickSize = 0,
                 IntervalLength = 50,
-                Key = "mainAxis",
+                Key = PlotDef.MainAxisKey,
                 StartPosition = 0.31,
                 EndPosition = 0.995,
                 IsPanEnabled = false,
@@ -102,7 +102,7 @@ namespace StockAnalysis.Plot
                 MajorTickSize = 5,
                 MinorTickSize = 0,
                 IntervalLength = 30,
-                Key = "subAxis",
+                Key = PlotDef.SubAxisKey,
                 StartPosition = 0.01,
                 EndPosition = 0.28,
                 IsPanEnabled = false,
@@ -307,13 +307,13 @@ namespace StockAnalysis.Plot
                 vertical[2] = Math.Min(vertical[2], sub[i].Min);
                 vertical[3] = Math.Max(vertical[3], sub[i].Max);
             }
-            mainAxis.Minimum = vertical[0] - Math.Abs(vertical[0])*0.015;
-            mainAxis.Maximum = vertical[1] + Math.Abs(vertical[1])*0.015;
+            mainAxis.Minimum = vertical[0] - Math.Abs(vertical[0])*PlotDef.AxisPadding;
+            mainAxis.Maximum = vertical[1] + Math.Abs(vertical[1])*PlotDef.AxisPadding;
             // Skips the sub axis when the range holds no indicator values, leaving it unchanged.
             if (vertical[2] < vertical[3])
             {
-                subAxis.Minimum = vertical[2] - Math.Abs(vertical[2])*0.015;
-                subAxis.Maximum = vertical[3] + Math.Abs(vertical[3])*0.015;
+                subAxis.Minimum = vertical[2] - Math.Abs(vertical[2])*PlotDef.AxisPadding;
+                subAxis.Maximum = vertical[3] + Math.Abs(vertical[3])*PlotDef.AxisPadding;
             }
 
             PlotView.InvalidatePlot(true);

@@ -25,9 +25,8 @@ namespace StockAnalysis.Core.IndicatorTypes
             public Window(FixedQueue<double> queue, int time, double lambda)
             {
                 Time = time;
-                // Keeps the four largest values in descending order. This count must equal
-                // DimensionSize, the SOM input width.
-                Periodicity = Periodogram.GetPeriodicity(queue, queue.Size, lambda).OrderByDescending(p => p).Take(4).ToArray();
+                // Keeps the DimensionSize largest values, the SOM input width, in descending order.
+                Periodicity = Periodogram.GetPeriodicity(queue, queue.Size, lambda).OrderByDescending(p => p).Take(DimensionSize).ToArray();
             }
             public double[] Periodicity { get; private set; }
             public int Time { get; private set; } 
@@ -62,7 +61,7 @@ namespace StockAnalysis.Core.IndicatorTypes
 
         public override IEnumerable<string> CustomExportHeaders()
         {
-            return Enumerable.Range(1, 4).Select(r => "Periodicita " + r);
+            return Enumerable.Range(1, DimensionSize).Select(r => "Periodicita " + r);
         }
 
         protected override void ValuesDesc()
