@@ -21,7 +21,7 @@ namespace StockAnalysis.Core
             Title = title;
             // Color is assigned before Values exists, so the color choice cannot rely on the
             // values.
-            StockPlotEx.GetRandomColor(this);
+            StockPlotEx.SetRandomColor(this);
             SeriesType = seriesType;
             Values = new double[length];
         }

@@ -106,7 +106,7 @@ namespace StockAnalysis.DataSources
         {
             // Each subclass gets its own cache folder named after its type, for example
             // CSV/SomeSource.
-            string folderPath = GetFilePath();
+            string folderPath = GetFolderPath();
             string filePath = Path.Combine(folderPath, fileName);
 
             // If file doesn't exist, download it from website and save it
@@ -155,7 +155,7 @@ namespace StockAnalysis.DataSources
         /// Gets path of directory for target class
         /// </summary>
         /// <returns></returns>
-        protected string GetFilePath()
+        protected string GetFolderPath()
         {
             return Path.Combine(GetRootPath(), GetType().Name);
         }

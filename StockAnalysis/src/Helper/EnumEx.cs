@@ -39,8 +39,8 @@ namespace StockAnalysis.Helper
             var type = GetType<T>();
             // ToString of a combined flags value names no single field, so GetField returns null
             // there.
-            var name = type.GetField(value.ToString());
-            var attribute = Attribute.GetCustomAttribute(name, typeof(DescriptionAttribute)) as DescriptionAttribute;
+            var field = type.GetField(value.ToString());
+            var attribute = Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute)) as DescriptionAttribute;
             return attribute.Description;
         }
 

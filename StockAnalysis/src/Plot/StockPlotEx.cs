@@ -20,7 +20,7 @@ namespace StockAnalysis.Plot
 		public static readonly KnownColor[] PlotColors = Def.KnownColors
 		    .Where(c => c.GetValue() < 500).ToArray();
 
-		public static void GetRandomColor(this IPlot plot)
+		public static void SetRandomColor(this IPlot plot)
 		{
 			plot.Color = Tools.KnownColor.GetRandom();
 		}

@@ -70,8 +70,8 @@ namespace StockAnalysis.Core.DataSources
         protected void DownloadFile(string address, string fileName, string sourceName)
         {
             SourceName = sourceName;
-            var rootPath = GetFilePath();
-            var filePath = Path.Combine(rootPath, fileName);
+            var folderPath = GetFolderPath();
+            var filePath = Path.Combine(folderPath, fileName);
 
             // An existing file is reused as a cache and never downloaded again; a failed download
             // can leave no file, which SetFile then reports.
@@ -79,11 +79,11 @@ namespace StockAnalysis.Core.DataSources
             {
                 try
                 {
-                    Directory.CreateDirectory(rootPath);
+                    Directory.CreateDirectory(folderPath);
                 }
                 catch
                 {
-                    new Msg(MsgType.Error, SourceName, "Nelze vytvořit složku pro uložení CSV souboru: " + rootPath).Send();
+                    new Msg(MsgType.Error, SourceName, "Nelze vytvořit složku pro uložení CSV souboru: " + folderPath).Send();
                     return;
                 }
 
@@ -111,7 +111,7 @@ namespace StockAnalysis.Core.DataSources
             return Path.Combine(Environment.CurrentDirectory, "Csv");
         }
 
-        protected string GetFilePath()
+        protected string GetFolderPath()
         {
             // Each concrete source gets its own subfolder named after its runtime type.
             return Path.Combine(GetRootPath(), GetType().Name);
